@@ -1,0 +1,35 @@
+using UnityEngine;
+
+namespace norletia.unity.boppers
+{
+	public class BallStopper : MonoBehaviour {
+
+		public BallStopper() : base() {
+		}
+		
+/*-------------------------------------------------------------------------*/
+//   u n i t y	
+		void Start() {
+			_Start();
+		}
+
+		
+/*-------------------------------------------------------------------------*/
+//   e v e n t s	
+		public void onKick() {
+			_onKick();
+		}	
+		
+
+/*-------------------------------------------------------------------------*/
+//   p r v   i m p l	
+		private void _Start() {
+			this.gameObject.SetActive(true);	
+		}
+		
+		private void _onKick() {
+			// Nothing in this class re-enables it after the kick, since Start has already run.
+			this.gameObject.SetActive(false);
+		}
+	}
+}

@@ -1,0 +1,25 @@
+namespace norletia.unity.boppers {
+	using UnityEngine;
+
+	public class Units : MonoBehaviour {
+		
+		public Units() {}
+
+		public void onAddUnit(Object o) {
+			_onAddUnit(o);
+		}
+
+		/// <summary>
+		/// Spawns the prefab at the origin under this object; if it is not a GameObject, the
+		/// failure is only logged.
+		/// </summary>
+		private void _onAddUnit(Object o) {
+			try {
+				GameObject gameObject = Instantiate(o, Vector3.zero, new Quaternion(0f, 0f, 0f, 0f)) as GameObject;
+				gameObject.transform.parent = this.transform;
+			} catch(System.Exception e) {
+				norletia.unity.x.DBG.m(e);
+			}
+		}
+	}
+}

@@ -1,0 +1,31 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace norletia.unity.x {
+public static class Extensions {
+    /// <summary>
+    /// Each slot swaps with a random index over the whole range, so the orders are not uniformly
+    /// likely.
+    /// </summary>
+    public static void shuffle<T>(this IList<T> items) {
+        if (items == null) { return; }
+        for (int last = items.Count - 1, p = 0; p <= last; p++) {
+            // With Random.Range on ints, the upper bound is exclusive, so q runs from 0 to last.
+            int q = Random.Range(0, last + 1);
+            T tmp = items[p];
+            items[p] = items[q];
+            items[q] = tmp;
+        }
+    }
+
+    public static void shuffle<T>(this T[] items) {
+        if (items == null) { return; }
+        for (int last = items.Length - 1, p = 0; p <= last; p++) {
+            int q = Random.Range(0, last + 1);
+            T tmp = items[p];
+            items[p] = items[q];
+            items[q] = tmp;
+        }
+    }
+}
+}
