@@ -1,6 +1,5 @@
 using UnityEngine;
 using norletia.unity.game;
-using norletia.unity.widget.interaction;
 
 namespace norletia.unity.boppers
 {

@@ -16,7 +16,7 @@ namespace norletia.unity.boppers {
 		}
 		
 		public enum BopperGameOevrCase {
-			NEXT, HOLE, YELLOWCARD, GOAL, BOTTOM, GOALIE
+			NEXT, HOLE, YELLOWCARD, GOAL, BOTTOM, GOALIE, NONE
 		}
 		
 	}

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using norletia.unity.x;
 using norletia.unity.game;
-using norletia.unity.game.sd;
 
 namespace norletia.unity.boppers
 {

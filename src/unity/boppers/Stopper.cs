@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using norletia.unity.x;
-using norletia.unity.game.sd;
 using norletia.unity.game;
 
 

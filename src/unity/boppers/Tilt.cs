@@ -1,6 +1,5 @@
 using UnityEngine;
 using norletia.unity.x;
-using norletia.unity.game.sd;
 using norletia.unity.game;
 
 

@@ -2,7 +2,6 @@ using UnityEngine;
 
 using norletia.unity.x;
 using norletia.unity.game;
-using norletia.unity.game.sd;
 
 
 namespace norletia.unity.boppers

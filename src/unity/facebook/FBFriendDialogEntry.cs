@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections; 
-using norletia.unity.x.io;
 using norletia.unity.x;
 
 namespace norletia.unity.facebook

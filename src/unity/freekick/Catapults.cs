@@ -1,9 +1,7 @@
 using UnityEngine;
 using System;
 using norletia.unity.x;
-using norletia.unity.game.core;
 using norletia.unity.game;
-using norletia.unity.game.sd;
 
 namespace norletia.unity.freekick
 {

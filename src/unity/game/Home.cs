@@ -2,7 +2,6 @@
 using System.Xml.Serialization;
 
 using UnityEngine;
-using TouchScript;
 
 using norletia.unity.game;
 using norletia.unity.x;

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Xml.Serialization;
 
 using UnityEngine;
-using TouchScript;
 
 using norletia.unity.game;
 using norletia.unity.x;

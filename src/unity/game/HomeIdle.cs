@@ -1,8 +1,6 @@
 #define VERBOSE
 
 using UnityEngine;
-using TouchScript;
-using TouchScript.Gestures;
 
 using norletia.unity.game;
 using norletia.unity.x;

@@ -3,7 +3,6 @@ using norletia.unity.leaderboard;
 using norletia.unity.morejargon;
 using UnityEngine;
 using norletia.unity.x;
-using norletia.xml;
 
 namespace norletia.unity.game {
 	/// <summary>

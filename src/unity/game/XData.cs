@@ -3,7 +3,6 @@ using System;
 using System.Xml.Serialization;
 
 using UnityEngine;
-using TouchScript;
 
 using norletia.unity.x;
 

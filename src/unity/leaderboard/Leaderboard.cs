@@ -112,7 +112,7 @@ namespace norletia.unity.leaderboard {
 		private LeaderBoard alltimeleaderboard;
 		private List<LeaderBoard> allboards;
 		/// <summary>
-		/// Practice shows three levels at once, so one board per level is stored for each of the
+		/// Level ALL shows three levels at once, so one board per level is stored for each of the
 		/// all-time and today views.
 		/// </summary>
 		private readonly List<LeaderBoard> allboardstoday = new List<LeaderBoard>();
@@ -167,9 +167,9 @@ namespace norletia.unity.leaderboard {
 			todaySR.sprite = alltime ? todayNor : todaySel;
 		}
 		private void fetch() {
-			// In practice mode the three boards are cached; fewer than three means an incomplete
+			// With level ALL the three boards are cached; fewer than three means an incomplete
 			// set, which is discarded and refetched starting from level 1.
-			if(level == Model.Level.PRACTICE) {
+			if(level == Model.Level.ALL) {
 				allboards = alltime ? allboardsalltime : allboardstoday;
 				if(allboards.Count < 3) {
 					allboards.Clear();
@@ -242,7 +242,7 @@ namespace norletia.unity.leaderboard {
             } else {
 				yield break;
             }
-			if(level == Model.Level.PRACTICE) {
+			if(level == Model.Level.ALL) {
 				allboards.Add(this.leaderboard);
 				if(allboards.Count == 3) {
 					displayBoard();
@@ -265,7 +265,7 @@ namespace norletia.unity.leaderboard {
 		private void displayBoard() {
 			clearBoard();
 			List<BoardEntry> bes = new List<BoardEntry>();
-			if(level == Model.Level.PRACTICE) {
+			if(level == Model.Level.ALL) {
 				// The entry rows are split into three equal blocks for easy, medium and hard; with
 				// 30 rows each level gets 10, and any remainder rows stay empty.
 				int counter = entries.Length/3;

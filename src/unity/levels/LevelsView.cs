@@ -1,7 +1,6 @@
 using UnityEngine;
 using norletia.unity;
 using norletia.unity.game;
-using norletia.unity.calltoaction;
 
 namespace norletia.unity.levels {
 	public class LevelsView : MonoBehaviour {

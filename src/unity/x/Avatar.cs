@@ -1,5 +1,4 @@
 using UnityEngine;
-using norletia.xml;
 using norletia.unity.x;
 
 namespace norletia.unity.x {

@@ -4,10 +4,6 @@ using System.Linq;
 using System.Xml.Serialization;
 
 using UnityEngine;
-using TouchScript;
-using TouchScript.Hit;
-using TouchScript.Gestures;
-using TouchScript.Gestures.TransformGestures;
 
 namespace norletia.unity.x
 {

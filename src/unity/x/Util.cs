@@ -4,7 +4,6 @@ using System.Text;
 using System.Xml.Serialization;
 
 using UnityEngine;
-using TouchScript;
 
 namespace norletia.unity.x
 {
