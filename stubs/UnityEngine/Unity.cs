@@ -1574,9 +1574,7 @@ public sealed class WWW : IDisposable {
                     if (hostport.Length > 1) { target.Port = int.Parse(hostport[1]); }
                 }
             }
-            HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Get, target.Uri);
-            request.Headers.Host = uri.Authority;
-            HttpResponseMessage response = client.SendAsync(request).GetAwaiter().GetResult();
+            HttpResponseMessage response = client.GetAsync(target.Uri).GetAwaiter().GetResult();
             byte[] body = response.Content.ReadAsByteArrayAsync().GetAwaiter().GetResult();
             if (!response.IsSuccessStatusCode) { error = (int)response.StatusCode + " " + response.ReasonPhrase; }
             return body;

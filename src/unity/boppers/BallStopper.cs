@@ -16,8 +16,8 @@ namespace norletia.unity.boppers
 		
 /*-------------------------------------------------------------------------*/
 //   e v e n t s	
-		public void onKick() {
-			_onKick();
+		public void onKickBall() {
+			_onKickBall();
 		}	
 		
 
@@ -27,7 +27,7 @@ namespace norletia.unity.boppers
 			this.gameObject.SetActive(true);	
 		}
 		
-		private void _onKick() {
+		private void _onKickBall() {
 			// Nothing in this class re-enables it after the kick, since Start has already run.
 			this.gameObject.SetActive(false);
 		}

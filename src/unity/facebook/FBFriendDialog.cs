@@ -66,9 +66,9 @@ namespace norletia.unity.facebook
 
 			itemsperpage = entries.Length;
 					
-			// Always adds one, so an exact multiple gets an empty last page. For example, 8
-			// friends over 4 slots gives 3 pages.
-			pages = (friends.Count / itemsperpage) + 1;
+			// Only the pages that the friends fill, one at the least. For example, 8 friends
+			// over 4 slots give 2 pages.
+			pages = Mathf.Max(1, (friends.Count + itemsperpage - 1) / itemsperpage);
 					
 			page = 0;
 			bind();

@@ -78,10 +78,11 @@ public class HomeFetch : PlayState, Service.Callback, FetchMinesHandler, FetchUn
 		{
             JSONObject jobject = new JSONObject (json);
             Result result = Result.fromJSON(jobject);
-            // A nonzero error code throws here instead of continuing the chain.
+            // A nonzero error code takes the failure path instead of continuing the chain.
             if (result.errorcode != 0)
             {
-                throw new Exception (result.errorcode + " " + result.errormessage);
+                _onFailed (_service);
+                return;
             }
             JSONObject jstatus = jobject.GetField ("status");
             Status status = Status.fromJSON(jstatus);

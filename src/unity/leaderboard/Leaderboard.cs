@@ -139,6 +139,7 @@ namespace norletia.unity.leaderboard {
 			_onLeaderboard();
 		}
 		public void onPlayAgain() {
+			_onPlayAgain();
 		}
 		private void _Awake() {
 			eventbus = (norletia.unity.x.EventBus)
@@ -309,6 +310,11 @@ namespace norletia.unity.leaderboard {
 			foreach(BoardEntry boardentry in entries) {
 				boardentry.setLeader(null);
 			}
+		}
+		private void _onPlayAgain() {
+			// Starts the round again at the same level, as Level1's reset does.
+			Model.instance.levelplayedtime = 0;
+			Application.LoadLevel("Level1");
 		}
 		private void _DialogClose() {
 			DUI.SetActive(false);

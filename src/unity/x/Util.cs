@@ -28,7 +28,7 @@ public class Util
     {
         return _encode64 (s);
     }
-    public string decode64(string s)
+    public static string decode64(string s)
     {
         return _decode64 (s);
     }
@@ -181,7 +181,7 @@ public class Util
         }
     	return encoded;
 	}
-    string _decode64 (string s)
+    static string _decode64 (string s)
     {
     	string decoded = null;
         if (s != null)
