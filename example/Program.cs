@@ -78,7 +78,11 @@ public static class Host {
             Engine.run(0.1f);
             break;
         case "type":
-            if (Engine.keyboard != null) { Engine.keyboard.type(rest); }
+            if (Engine.keyboard != null) {
+                Engine.keyboard.text = rest;
+                Engine.frame();
+                Engine.keyboard.close();
+            }
             Engine.run(0.1f);
             break;
         case "open":

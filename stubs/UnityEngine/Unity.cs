@@ -471,7 +471,6 @@ public static class Engine {
             walk(go, false, o => { foreach (Component c in o.components.ToList()) { if (o.activeInHierarchy) { awaken(c); } } });
         } else {
             walk(go, true, o => {
-                if (!o.activeself) { return; }
                 foreach (Behaviour b in o.components.OfType<Behaviour>().ToList()) {
                     sleep(b);
                     routines.RemoveAll(r => r.owner == b);
@@ -1182,11 +1181,8 @@ public sealed class TouchScreenKeyboard {
         return k;
     }
 
-    /// <summary>Not part of Unity: the host types the text and closes the keyboard.</summary>
-    public void type(string typed) {
-        text = typed;
-        done = true;
-    }
+    /// <summary>Not part of Unity: the host closes the keyboard when the player is done typing.</summary>
+    public void close() { done = true; }
 }
 
 // ----------------------------------------------------------------- cameras, physics, colliders

@@ -1,7 +1,7 @@
 // Stand-in for the game's web server, which can't be had: a small console program on HttpListener,
 // bound to 127.0.0.1, that answers the requests the game makes (status, storage items and
 // downloads, leaderboards, other games) from files in a data folder. Placed scores are stored in
-// that folder's leaders.json.
+// that folder's leaders.json; status.json holds the whole status reply.
 // Start: dotnet run --project stubs/server -- [PORT] [DATAFOLDER]  (or SERVER_PORT, SERVER_DATA;
 // defaults 8765 and the data folder beside the program).
 using System;
@@ -71,7 +71,7 @@ public sealed class GameServer : IDisposable {
         string path = request.Url.AbsolutePath;
         var query = request.QueryString;
         if (path == "/status") {
-            return json(new JsonObject { ["errorcode"] = 0, ["status"] = read("status.json") });
+            return json(read("status.json"));
         }
         if (path == "/storage/v1/items") {
             JsonArray items = new JsonArray(read("items.json").AsArray()
