@@ -95,10 +95,11 @@ namespace norletia.unity.boppers
 		}
 		
 		/// <summary>
-		/// Reads the stored side and switches to the other.
+		/// Switches from the side shown to the other. Catapults hears the same event and changes the
+		/// stored side too, so the side shown is read rather than the stored one.
 		/// </summary>
 		private void _onBallfieldSwitch() {
-			if(this.game.xdata.data.levelinfo.ballonright) {
+			if(BallfieldOnRight.activeSelf) {
 				this._onBallfieldToLeft();
 			} else {
 				this._onBallfieldToRight();

@@ -83,8 +83,8 @@ namespace norletia.unity.freekick
 		}
 
 		void _onBallfieldSwitch() {
-			// This needs levelinfo to be non-null, which _Start does not require.
-			if (this.game.xdata.data.levelinfo.ballonright) {
+			// The side shown is read, as Ballfields hears the same event and changes the stored side.
+			if (catapultR.activeSelf) {
 				_onBallfieldToLeft();
 			} else {
 				_onBallfieldToRight();
