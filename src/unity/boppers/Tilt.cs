@@ -42,8 +42,8 @@ namespace norletia.unity.boppers
 		}
 
 		void _Start() {
-			// The gravity captured at Start becomes the baseline that is put back whenever tilt is
-			// off.
+			// The gravity captured at Start becomes the baseline that is put back when tilt is
+			// turned off.
 			gravity =  Physics.gravity;
 			
 			eventbus = FindObjectOfType<EventBus>();
@@ -101,9 +101,6 @@ namespace norletia.unity.boppers
 
 				}
 
-			} else {
-				
-				Physics.gravity = gravity;
 			}
 		}
 
@@ -125,6 +122,7 @@ namespace norletia.unity.boppers
 			tiltenabled = false;
 			waitingtiltactive = false;
 			tiltstart = false;
+			Physics.gravity = gravity;
 		}
 
 
