@@ -279,6 +279,7 @@ public static class Scenes {
 
         SessionMWelcomeView welcome = (SessionMWelcomeView)dialog<SessionMWelcomeView>("SessionMWelcome", p);
         text("WelcomeText", welcome.DUI.transform, "Welcome to rewards!");
+        button("DialogClose", welcome.DUI.transform);
         SessionMAchievementView achievement = (SessionMAchievementView)dialog<SessionMAchievementView>("SessionMAchievement", p);
         achievement.welcome = welcome;
         achievement.nameMesh = text("AchievementName", achievement.DUI.transform);
