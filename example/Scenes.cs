@@ -114,15 +114,13 @@ public static class Scenes {
         return new RuntimeAnimatorController(entry, map);
     }
 
-    static void cameras(float mainsize) {
+    static void cameras() {
         GameObject main = obj("MainCamera", null, 0, 0, -20);
         main.tag = "MainCamera";
-        Camera m = main.AddComponent<Camera>();
-        m.orthographic = true;
-        m.orthographicSize = mainsize;
+        main.AddComponent<Camera>().orthographicSize = 30;
         GameObject gui = obj("GUICamera", null, 1009, 0, -10);
         gui.tag = "GUICamera";
-        gui.AddComponent<Camera>().orthographic = true;
+        gui.AddComponent<Camera>();
     }
 
     /// <summary>The managers that keep themselves across scenes; a later scene's copies destroy themselves.</summary>
@@ -231,7 +229,7 @@ public static class Scenes {
 
     static void home() {
         buttons = 0;
-        cameras(30);
+        cameras();
         managers();
         Transform p = production();
         services(p);
@@ -374,7 +372,7 @@ public static class Scenes {
 
     static void level1() {
         buttons = 0;
-        cameras(30);
+        cameras();
         managers();
         Transform p = production();
         services(p);
@@ -594,7 +592,7 @@ public static class Scenes {
 
     static void networkerror() {
         buttons = 0;
-        cameras(30);
+        cameras();
         Transform p = production();
         obj("NetworkError", p).AddComponent<NetworkError>();
         button("Prev", p);
@@ -602,7 +600,7 @@ public static class Scenes {
 
     static void mfj() {
         buttons = 0;
-        cameras(30);
+        cameras();
         Transform p = production();
         obj("XService", null).AddComponent<XService>();
         GameObject go = obj("MoreFromNorletia", p);

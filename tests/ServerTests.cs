@@ -6,18 +6,10 @@ using norletia.unity.game;
 
 /// <summary>The jobs that ask the game's server: score entry, leaderboards, other games, and the fetches' error paths.</summary>
 public class ServerTests {
-    static void scoreentry(Session s) {
-        s.level1();
-        s.kick();
-        s.cmd("hit BallL Player1", "hit BallL Bottom");
-        Model.instance.levelplayedtime = 5;
-        s.cmd("tap Next");
-    }
-
     [Fact]
     public void ScoreEntryPlacesTheScoreAndShowsTheBoard() {
         using (Session s = new Session()) {
-            scoreentry(s);
+            s.scoreentry();
             int score = s.score;
             s.cmd("tap EnterName", "type Alexandra The Great Striker");
             Assert.Equal("Alexandra The Great ", s.text("UserName"));
@@ -38,7 +30,7 @@ public class ServerTests {
     [Fact]
     public void ANamelessSubmitOnlyReadsTheBoard() {
         using (Session s = new Session()) {
-            scoreentry(s);
+            s.scoreentry();
             string before = File.ReadAllText(Path.Combine(s.dir, "server", "leaders.json"));
             s.cmd("tap ScoreSubmit");
             Assert.Equal(before, File.ReadAllText(Path.Combine(s.dir, "server", "leaders.json")));

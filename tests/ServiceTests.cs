@@ -18,18 +18,10 @@ public class ServiceTests {
         public void FBShareFail() { failures++; }
     }
 
-    static void scoreentry(Session s) {
-        s.level1();
-        s.kick();
-        s.cmd("hit BallL Player1", "hit BallL Bottom");
-        Model.instance.levelplayedtime = 5;
-        s.cmd("tap Next");
-    }
-
     [Fact]
     public void ShareLogsInFirstThenPostsTheScore() {
         using (Session s = new Session()) {
-            scoreentry(s);
+            s.scoreentry();
             s.cmd("tap ScoreShare");
             Assert.True(FB.IsLoggedIn);
             Assert.Contains("<FB> login 100000000000001", s.log);

@@ -64,6 +64,15 @@ public sealed class Session : IDisposable {
     /// <summary>The left ball kicked from its launch pad.</summary>
     public void kick() { cmd("drag CatapultLPad -12 19"); }
 
+    /// <summary>A round that scores and ends, taken as the fifth play: the score entry opens.</summary>
+    public void scoreentry() {
+        level1();
+        kick();
+        cmd("hit BallL Player1", "hit BallL Bottom");
+        Model.instance.levelplayedtime = 5;
+        cmd("tap Next");
+    }
+
     public void Dispose() {
         Engine.reset();
         server.Dispose();

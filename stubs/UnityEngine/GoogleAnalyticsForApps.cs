@@ -3,13 +3,7 @@
 using UnityEngine;
 
 public class GoogleAnalyticsForApps {
-    readonly string trackingid;
-    readonly string appname;
-
-    public GoogleAnalyticsForApps(string trackingid, string appname, string appid, string appversion, MonoBehaviour owner) {
-        this.trackingid = trackingid;
-        this.appname = appname;
-    }
+    public GoogleAnalyticsForApps(string trackingid, string appname, string appid, string appversion, MonoBehaviour owner) {}
 
     public void TrackAppview(string screen) { Debug.Log("<ANALYTICS> appview " + screen); }
 

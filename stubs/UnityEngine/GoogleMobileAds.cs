@@ -37,14 +37,11 @@ namespace GoogleMobileAds.Api {
     }
 
     public class BannerView {
-        readonly string adUnitId;
-
         public event EventHandler<EventArgs> AdLoaded;
         public event EventHandler<AdFailedToLoadEventArgs> AdFailedToLoad;
         public event EventHandler<EventArgs> AdClosed;
 
         public BannerView(string adUnitId, AdSize adSize, AdPosition position) {
-            this.adUnitId = adUnitId;
             Debug.Log("<ADMOB> banner " + adUnitId + " at " + position);
         }
 

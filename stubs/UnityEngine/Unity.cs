@@ -104,19 +104,14 @@ public sealed class GameObject : Object {
     }
     public T[] GetComponents<T>() { return components.Where(c => c is T && !c.destroyed).Cast<T>().ToArray(); }
     public T GetComponentInChildren<T>() { return GetComponentsInChildren<T>().FirstOrDefault(); }
-    public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
-    public T[] GetComponentsInChildren<T>(bool includeInactive) {
+    public T[] GetComponentsInChildren<T>() {
         List<T> found = new List<T>();
-        Engine.walk(this, includeInactive, go => found.AddRange(go.GetComponents<T>()));
+        Engine.walk(this, false, go => found.AddRange(go.GetComponents<T>()));
         return found.ToArray();
     }
 
-    public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-    public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
-    public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-    public void SendMessage(string methodName, object value, SendMessageOptions options) {
-        bool received = false;
-        if (activeInHierarchy) { received = Engine.send(this, methodName, value); }
+    public void SendMessage(string methodName, SendMessageOptions options) {
+        bool received = activeInHierarchy && Engine.send(this, methodName, null);
         if (!received && options == SendMessageOptions.RequireReceiver) { Debug.LogError("SendMessage " + methodName + " has no receiver!"); }
     }
     public void BroadcastMessage(string methodName, object value, SendMessageOptions options) {
@@ -142,12 +137,7 @@ public class Component : Object {
     public T GetComponent<T>() { return owner.GetComponent<T>(); }
     public Component GetComponent(Type type) { return owner.GetComponent(type); }
     public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
-    public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
     public T[] GetComponentsInChildren<T>() { return owner.GetComponentsInChildren<T>(); }
-
-    public void SendMessage(string methodName, SendMessageOptions options) { owner.SendMessage(methodName, options); }
-    public void SendMessage(string methodName, object value, SendMessageOptions options) { owner.SendMessage(methodName, value, options); }
-    public void BroadcastMessage(string methodName, object value, SendMessageOptions options) { owner.BroadcastMessage(methodName, value, options); }
 
     public Rigidbody rigidbody { get { return owner.rigidbody; } }
     public Renderer renderer { get { return owner.renderer; } }
@@ -208,8 +198,7 @@ public sealed class Transform : Component, IEnumerable {
         set { Quaternion r = Quaternion.safe(value); lr = parentt == null ? r : Quaternion.Inverse(parentt.rotation) * r; }
     }
     public Vector3 lossyScale { get { return parentt == null ? ls : Vector3.Scale(parentt.lossyScale, ls); } }
-    public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value.x, value.y, value.z); } }
-    public Vector3 localEulerAngles { get { return lr.eulerAngles; } set { lr = Quaternion.Euler(value.x, value.y, value.z); } }
+    public Vector3 localEulerAngles { set { lr = Quaternion.Euler(value.x, value.y, value.z); } }
     public Vector3 forward { get { return rotation * Vector3.forward; } }
 
     // Setting the parent keeps the world position, rotation and scale, as in Unity.
@@ -238,7 +227,6 @@ public sealed class Transform : Component, IEnumerable {
     }
 
     public int childCount { get { return children.Count; } }
-    public Transform GetChild(int index) { return children[index]; }
     public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 
     public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
@@ -987,7 +975,6 @@ public struct Vector3 {
     public float z;
 
     public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-    public Vector3(float x, float y) { this.x = x; this.y = y; z = 0; }
 
     public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
     public static Vector3 one { get { return new Vector3(1, 1, 1); } }
@@ -1063,23 +1050,6 @@ public struct Quaternion {
         Quaternion p = q * new Quaternion(v.x, v.y, v.z, 0) * Inverse(q);
         return new Vector3(p.x, p.y, p.z);
     }
-
-    public Vector3 eulerAngles {
-        get {
-            Quaternion q = safe(this);
-            double sx = 2 * (q.w * q.x - q.y * q.z);
-            sx = Math.Max(-1, Math.Min(1, sx));
-            double ex = Math.Asin(sx);
-            double ey = Math.Atan2(2 * (q.w * q.y + q.x * q.z), 1 - 2 * (q.x * q.x + q.y * q.y));
-            double ez = Math.Atan2(2 * (q.w * q.z + q.x * q.y), 1 - 2 * (q.x * q.x + q.z * q.z));
-            return new Vector3(degrees(ex), degrees(ey), degrees(ez));
-        }
-    }
-
-    static float degrees(double r) {
-        double d = r * 180.0 / Math.PI;
-        return (float)((d % 360 + 360) % 360);
-    }
 }
 
 public struct Color {
@@ -1108,7 +1078,6 @@ public struct Ray {
 
 public static class Mathf {
     public static float Min(float a, float b) { return a < b ? a : b; }
-    public static int Min(int a, int b) { return a < b ? a : b; }
     public static float Max(float a, float b) { return a > b ? a : b; }
     public static int Max(int a, int b) { return a > b ? a : b; }
     public static float Abs(float f) { return Math.Abs(f); }
@@ -1192,10 +1161,9 @@ public sealed class Screen {
     public static int height { get { return 480; } }
 }
 
+/// <summary>Every camera projects orthographically, looking along its forward axis.</summary>
 public sealed class Camera : Behaviour {
-    public bool orthographic;
     public float orthographicSize = 5f;
-    public float fieldOfView = 60f;
 
     public static Camera main { get { return allCameras.FirstOrDefault(c => c.tag == "MainCamera"); } }
     public static Camera[] allCameras {
@@ -1207,28 +1175,15 @@ public sealed class Camera : Behaviour {
         float nx = p.x / Screen.width - 0.5f;
         float ny = p.y / Screen.height - 0.5f;
         Quaternion r = transform.rotation;
-        if (orthographic) {
-            float h = orthographicSize * 2f;
-            return new Ray(transform.position + r * new Vector3(nx * h * aspect, ny * h, 0), r * Vector3.forward);
-        }
-        float t = (float)Math.Tan(fieldOfView * Math.PI / 360.0) * 2f;
-        return new Ray(transform.position, r * new Vector3(nx * t * aspect, ny * t, 1));
+        float h = orthographicSize * 2f;
+        return new Ray(transform.position + r * new Vector3(nx * h * aspect, ny * h, 0), r * Vector3.forward);
     }
 
     public Vector3 WorldToScreenPoint(Vector3 w) {
         float aspect = (float)Screen.width / Screen.height;
         Vector3 v = Quaternion.Inverse(transform.rotation) * (w - transform.position);
-        float nx, ny;
-        if (orthographic) {
-            float h = orthographicSize * 2f;
-            nx = v.x / (h * aspect);
-            ny = v.y / h;
-        } else {
-            float t = (float)Math.Tan(fieldOfView * Math.PI / 360.0) * 2f;
-            nx = v.x / v.z / (t * aspect);
-            ny = v.y / v.z / t;
-        }
-        return new Vector3((nx + 0.5f) * Screen.width, (ny + 0.5f) * Screen.height, v.z);
+        float h = orthographicSize * 2f;
+        return new Vector3((v.x / (h * aspect) + 0.5f) * Screen.width, (v.y / h + 0.5f) * Screen.height, v.z);
     }
 }
 
@@ -1353,8 +1308,6 @@ public class Collision {
         collider = other;
         contacts = new[] { new ContactPoint { point = point } };
     }
-    public GameObject gameObject { get { return collider.gameObject; } }
-    public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
 }
 
 [Flags]
@@ -1422,8 +1375,7 @@ public sealed class Texture2D : Texture {
 
 public sealed class Sprite : Object {
     public Texture2D texture;
-    public Rect rect;
-    public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture, rect = rect }; }
+    public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture }; }
 }
 
 public sealed class Material : Object {
@@ -1439,7 +1391,7 @@ public sealed class Material : Object {
 public class Renderer : Component {
     public bool enabled = true;
     Material m;
-    public Material material { get { return m ?? (m = new Material()); } set { m = value; } }
+    public Material material { get { return m ?? (m = new Material()); } }
 }
 
 public sealed class MeshRenderer : Renderer {}
@@ -1668,8 +1620,7 @@ public class AndroidJavaObject {
 
 /// <summary>Java calls the proxy's methods by name, as Unity's bridge does.</summary>
 public class AndroidJavaProxy {
-    public readonly string javaInterface;
-    public AndroidJavaProxy(string javaInterface) { this.javaInterface = javaInterface; }
+    public AndroidJavaProxy(string javaInterface) {}
 
     public virtual AndroidJavaObject Invoke(string methodName, object[] args) {
         MethodInfo m = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
