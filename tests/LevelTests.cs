@@ -35,6 +35,12 @@ public class LevelTests {
             s.cmd("tap Reload", "wait 3");
             Assert.Contains("type=unit", s.since(mark));
             Assert.Equal(2, s.find("Units").transform.childCount);
+            Level1 level = s.get<Level1>();
+            level.gravity = new Vector3(0, -5, 0);
+            level.enabled = false;
+            Assert.Equal(new Vector3(0, -9.81f, 0), Physics.gravity);
+            level.enabled = true;
+            Assert.Equal(new Vector3(0, -5, 0), Physics.gravity);
             s.cmd("tap Prev");
             Assert.Equal("Home", Application.loadedLevelName);
             s.level1();
