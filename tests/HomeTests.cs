@@ -28,7 +28,11 @@ public class HomeTests {
 
     [Fact]
     public void HomeFetchesStatusUnitsAndMinesThenPlays() {
-        using (Session s = new Session()) {
+        using (Session s = new Session(start: false)) {
+            Engine.load(0);
+            Engine.run(0.5f);
+            Assert.True(s.active("BusyOverlay"));
+            Engine.run(3f);
             Assert.Contains("/status", s.log);
             Assert.Contains("type=unit", s.log);
             Assert.Contains("type=mine", s.log);
