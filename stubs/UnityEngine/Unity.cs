@@ -327,8 +327,6 @@ public static class Engine {
     /// <summary>The loaded objects, in the order they were made.</summary>
     public static IEnumerable<GameObject> loaded { get { return objects.Where(o => !o.destroyed).ToList(); } }
 
-    public static void load(int index) { loadnow(index); }
-
     public static void frame() {
         if (quit) { return; }
         frameno++;
@@ -346,8 +344,7 @@ public static class Engine {
     }
 
     public static void run(float seconds) {
-        float end = Time.time + seconds;
-        while (!quit && Time.time < end - deltaTime / 2) { frame(); }
+        for (int i = (int)Math.Round(seconds / deltaTime); i > 0 && !quit; i--) { frame(); }
     }
 
     /// <summary>The pointer (mouse and first touch) for the next frames: its screen point and whether it is pressed.</summary>
@@ -546,7 +543,7 @@ public static class Engine {
             object level = pendinglevel;
             pendinglevel = null;
             int index = level is int ? (int)level : scenes.Where(s => s.Value.Key == (string)level).Select(s => s.Key).DefaultIfEmpty(-1).First();
-            loadnow(index);
+            load(index);
         }
     }
 
@@ -600,7 +597,7 @@ public static class Engine {
     internal static void requestquit() { quitrequested = true; }
     internal static int levels { get { return scenes.Count == 0 ? 0 : scenes.Keys.Max() + 1; } }
 
-    static void loadnow(int index) {
+    public static void load(int index) {
         KeyValuePair<string, Action> scene;
         if (!scenes.TryGetValue(index, out scene)) {
             Debug.LogError("Level " + index + " couldn't be loaded because it has not been added to the build settings.");
