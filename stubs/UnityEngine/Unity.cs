@@ -384,9 +384,7 @@ public static class Engine {
 
     /// <summary>Destroys everything, with the messages that go with it, and clears the engine's state.</summary>
     public static void reset() {
-        foreach (GameObject go in objects.ToList()) {
-            if (go.transform.parent == null) { destroynow(go); }
-        }
+        destroyroots(false);
         objects.Clear();
         fresh.Clear();
         scenes.Clear();
@@ -453,7 +451,7 @@ public static class Engine {
         bool now = go.activeInHierarchy;
         if (was == now) { return; }
         if (now) {
-            walk(go, false, o => { foreach (Component c in o.components.ToList()) { if (o.activeInHierarchy) { awaken(c); } } });
+            wake(go);
         } else {
             walk(go, true, o => {
                 foreach (Behaviour b in o.components.OfType<Behaviour>().ToList()) {
@@ -461,6 +459,18 @@ public static class Engine {
                     routines.RemoveAll(r => r.owner == b);
                 }
             });
+        }
+    }
+
+    /// <summary>Awake and OnEnable for the active part of go's tree.</summary>
+    static void wake(GameObject go) {
+        walk(go, false, o => { foreach (Component c in o.components.ToList()) { if (o.activeInHierarchy) { awaken(c); } } });
+    }
+
+    /// <summary>Destroys every root object and its tree, those that DontDestroyOnLoad keeps too unless spared.</summary>
+    static void destroyroots(bool sparekept) {
+        foreach (GameObject go in objects.ToList()) {
+            if (!go.destroyed && go.transform.parent == null && !(sparekept && go.kept)) { destroynow(go); }
         }
     }
 
@@ -533,9 +543,7 @@ public static class Engine {
         if (quitrequested) {
             quitrequested = false;
             foreach (Behaviour b in live()) { call(b, "OnApplicationQuit", null, false); }
-            foreach (GameObject go in objects.ToList()) {
-                if (!go.destroyed && go.transform.parent == null) { destroynow(go); }
-            }
+            destroyroots(false);
             quit = true;
             return;
         }
@@ -603,9 +611,7 @@ public static class Engine {
             Debug.LogError("Level " + index + " couldn't be loaded because it has not been added to the build settings.");
             return;
         }
-        foreach (GameObject go in objects.ToList()) {
-            if (!go.destroyed && go.transform.parent == null && !go.kept) { destroynow(go); }
-        }
+        destroyroots(true);
         doomed.RemoveAll(d => d.Key.destroyed);
         Debug.Log("<LEVEL " + index + " " + scene.Key + ">");
         loadedlevel = index;
@@ -649,7 +655,7 @@ public static class Engine {
             quiet--;
         }
         if (!loading && dst.activeInHierarchy) {
-            walk(dst, false, x => { foreach (Component c in x.components.ToList()) { if (x.activeInHierarchy) { awaken(c); } } });
+            wake(dst);
         }
         return o is Component ? map[o] : dst;
     }
