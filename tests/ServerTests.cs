@@ -98,7 +98,7 @@ public class ServerTests {
     [Fact]
     public void MoreGamesOfflineShowsTheNotice() {
         using (Session s = new Session()) {
-            s.server.Dispose();
+            Engine.internetReachability = NetworkReachability.NotReachable;
             s.cmd("tap MoreFromNorletia");
             Assert.True(s.active("MoreOffline"));
             Assert.False(s.active("GameIcon1"));

@@ -1489,7 +1489,8 @@ public sealed class Animator : Behaviour {
 
 /// <summary>
 /// An HTTP GET through HttpClient, done when it is made; a file for file:// or a path with no
-/// scheme. UNITY_HOSTS ("name=127.0.0.1:PORT,...") sends a host name to another address.
+/// scheme. UNITY_HOSTS ("name=127.0.0.1:PORT,...") sends a host name to another address. An
+/// http(s) request fails while internetReachability is NotReachable.
 /// </summary>
 public sealed class WWW : IDisposable {
     static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
@@ -1515,6 +1516,7 @@ public sealed class WWW : IDisposable {
 
     byte[] fetch(string u) {
         if (u.StartsWith("http://") || u.StartsWith("https://")) {
+            if (Application.internetReachability == NetworkReachability.NotReachable) { throw new Exception("no network"); }
             Uri uri = new Uri(u);
             UriBuilder target = new UriBuilder(uri);
             foreach (string pair in (Environment.GetEnvironmentVariable("UNITY_HOSTS") ?? string.Empty).Split(',')) {
