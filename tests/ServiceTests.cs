@@ -82,6 +82,7 @@ public class ServiceTests {
             Assert.Equal(new[] { "Ann Field", "Bo Keeper" }, new[] { s.text("FriendName1"), s.text("FriendName2") });
             s.cmd("drag Friend1 45 20");
             Assert.Equal(new[] { "Cy Winger", "Di Striker" }, new[] { s.text("FriendName1"), s.text("FriendName2") });
+            Assert.Equal(64, s.find("FriendAvatar1").renderer.material.mainTexture.width);
             s.cmd("drag Friend1 15 20");
             Assert.Equal("Ann Field", s.text("FriendName1"));
             s.cmd("drag Friend1 15 20");
