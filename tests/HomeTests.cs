@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 using norletia.unity.x;
@@ -135,28 +136,27 @@ public class HomeTests {
         }
     }
 
-    [Fact]
-    public void OfflineReadsStreamingAssets() {
-        Scenes.server = Configuration.ServerType.OFFLINE;
-        string assets = Path.Combine(Path.GetTempPath(), "game-tests", "streaming" + System.Guid.NewGuid().ToString("N"));
-        string before = Engine.streamingAssetsPath;
+    [Theory]
+    [InlineData(Configuration.ServerType.OFFLINE, NetworkReachability.ReachableViaLocalAreaNetwork, "data.example")]
+    [InlineData(Configuration.ServerType.STAGE, NetworkReachability.NotReachable, "data-stage.example")]
+    public void OfflineReadsTheShippedStreamingAssets(Configuration.ServerType server, NetworkReachability network, string host) {
+        Scenes.server = server;
         try {
-            Directory.CreateDirectory(Path.Combine(assets, "data.example", "storage", "v1"));
-            File.WriteAllText(Path.Combine(assets, "data.example", "status"), "{\"errorcode\":0,\"status\":{\"status\":\"from a file\"}}");
-            File.WriteAllText(Path.Combine(assets, "data.example", "storage", "v1", "items?owner=norletia.freekick&type=unit"),
-                "{\"errorcode\":0,\"items\":{\"totalitems\":0,\"numitems\":0,\"items\":[]}}");
-            Engine.streamingAssetsPath = assets;
-            using (Session s = new Session()) {
+            using (Session s = new Session(start: false)) {
+                s.server.Dispose();
+                Engine.internetReachability = network;
+                Engine.load(0);
+                Engine.run(3f);
                 Assert.Contains("<OFFLINE>", s.log);
-                Assert.Contains(assets + "/data.example/status", s.log);
-                Assert.Contains("Status<from a file>", s.log);
-                Assert.Contains("Units<0,0>", s.log);
-                Assert.True(s.active("HomePlay(Clone)"));
+                Assert.Contains(Engine.streamingAssetsPath + "/" + host + "/status", s.log);
+                Assert.Contains("Status<running>", s.log);
+                Assert.Contains("Units<2,2>", s.log);
+                s.level1();
+                Assert.Contains("Mines<3,3>", s.log);
+                Assert.Equal(new[] { "Cone(Clone)", "Flag(Clone)" }, s.find("Units").transform.Cast<Transform>().Select(t => t.name).OrderBy(n => n));
             }
         } finally {
             Scenes.server = Configuration.ServerType.STAGE;
-            Engine.streamingAssetsPath = before;
-            Directory.Delete(assets, true);
         }
     }
 }
