@@ -80,9 +80,10 @@ public class ServiceTests {
             s.cmd("open FBFriendDialog");
             Assert.False(s.active("NoFriends"));
             Assert.Equal(new[] { "Ann Field", "Bo Keeper" }, new[] { s.text("FriendName1"), s.text("FriendName2") });
+            // Both entries were hidden by the open before login; each still fetches its avatar.
+            Assert.All(new[] { "FriendAvatar1", "FriendAvatar2" }, n => Assert.Equal(64, s.find(n).renderer.material.mainTexture.width));
             s.cmd("drag Friend1 45 20");
             Assert.Equal(new[] { "Cy Winger", "Di Striker" }, new[] { s.text("FriendName1"), s.text("FriendName2") });
-            Assert.Equal(64, s.find("FriendAvatar1").renderer.material.mainTexture.width);
             s.cmd("drag Friend1 15 20");
             Assert.Equal("Ann Field", s.text("FriendName1"));
             s.cmd("drag Friend1 15 20");
@@ -98,6 +99,7 @@ public class ServiceTests {
             s.cmd("open FBFriendDialog", "drag Friend1 45 20");
             Assert.True(s.active("Friend1") && s.active("Friend2"));
             Assert.Equal(new[] { "Di Striker", "Ed Sweeper" }, new[] { s.text("FriendName1"), s.text("FriendName2") });
+            Assert.DoesNotContain("couldn't be started", s.log);
         }
     }
 

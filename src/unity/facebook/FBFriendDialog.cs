@@ -145,8 +145,8 @@ namespace norletia.unity.facebook
 				int index = (page * itemsperpage) + i;
 				// Slots past the end of the list are hidden.
 				if (index < friends.Count) {
-					entries[i].setFriend(friends[index], this);  
 					entries[i].gameObject.SetActive(true);
+					entries[i].setFriend(friends[index], this);  
 				} else {
 					entries[i].gameObject.SetActive(false);
 				}
