@@ -60,6 +60,8 @@ public class HelperTests {
         Assert.Equal(9, m.mines[0].id);
         Assert.Null(m.mines[0].objectid);
         Assert.Null(Mines.fromJSON(null).mines);
+        Assert.Empty(Mines.fromJSON(new JSONObject("{\"totalitems\":0,\"numitems\":0}")).mines);
+        Assert.Empty(Units.fromJSON(new JSONObject("{\"totalitems\":0,\"numitems\":0}")).units);
     }
 
     [Fact]

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 using norletia.unity.x;
@@ -74,6 +75,13 @@ public class LevelTests {
             s.cmd("tap BallfieldSwitch");
             Assert.True(s.active("BallfieldLeft") && s.active("CatapultL"));
             Assert.False(s.get<Game>().xdata.data.levelinfo.ballonright);
+
+            // Only back-row docks left when a draggable player draws: it takes one, and every player is placed.
+            foreach (Dock d in s.find("Docks").GetComponentsInChildren<Dock>()) { d.toprow = true; }
+            Model.instance.level = Model.Level.HARD;
+            Assert.True(Task.Run(() => s.find("Docks").SendMessage("Start", SendMessageOptions.DontRequireReceiver)).Wait(5000));
+            players = s.find("Dockables").GetComponentsInChildren<Bopper>();
+            Assert.Equal(4, players.Select(p => p.transform.position).Distinct().Count());
         }
     }
 
@@ -101,6 +109,7 @@ public class LevelTests {
     public void TheArcKicksItsShot() {
         using (Session s = new Session()) {
             s.level1();
+            Engine.deltaTime = 0.005f; // four frames a physics step: the press or the release comes between steps
             s.cmd("drag ArcL -25 19");
             Assert.Contains("<SOUND> Kick on Catapults", s.log);
             Assert.Equal(-25f, s.find("BallL").transform.position.x, 2);
@@ -226,6 +235,30 @@ public class LevelTests {
         }
     }
 
+    [Fact]
+    public void TheExpertKeeperHeadsForTheBallFromWhereItStands() {
+        using (Session s = new Session()) {
+            s.level1("LevelHard");
+            GameObject goalie = s.find("Goalie");
+            goalie.transform.position = new Vector3(6, -21, 0); // moved right of its start, -3
+            s.find("BallL").transform.position = new Vector3(2, -21, 0);
+            s.cmd("wait 0.6");
+            Assert.True(goalie.rigidbody.velocity.x < 0);
+
+            // The right ball, saved from the last play, then the left one after a switch.
+            s.cmd("tap BallfieldToRight", "tap Reset", "wait 3");
+            goalie = s.find("Goalie");
+            goalie.transform.position = new Vector3(-3, -21, 0);
+            s.find("BallR").transform.position = new Vector3(-8, -21, 0);
+            s.cmd("wait 0.6");
+            Assert.True(goalie.rigidbody.velocity.x < 0);
+            s.cmd("tap BallfieldSwitch");
+            s.find("BallL").transform.position = new Vector3(2, -21, 0);
+            s.cmd("wait 0.6");
+            Assert.True(goalie.rigidbody.velocity.x > 0);
+        }
+    }
+
     [Theory]
     [InlineData("LevelEasy", 30f)]
     [InlineData("LevelMedium", 15f)]
@@ -233,13 +266,13 @@ public class LevelTests {
         using (Session s = new Session()) {
             s.level1(level);
             s.kick();
-            s.cmd("hit BallL Midfield");
+            s.cmd("tilt 0.25", "hit BallL Midfield"); // held at a slant: that reading is neutral
             SpriteRenderer indicator = s.find("TiltIndicator").GetComponent<SpriteRenderer>();
             Assert.Equal("TiltNormal", indicator.sprite.name);
             Assert.True(s.active("MidfieldArea"));
-            s.cmd("tilt 0.05");
+            s.cmd("tilt 0.3");
             Assert.Equal(0f, Physics.gravity.x);
-            s.cmd("tilt 0.5");
+            s.cmd("tilt 0.75");
             Assert.Equal(new Vector3(x, -9.81f, 0), Physics.gravity);
             Assert.Equal("TiltActive", indicator.sprite.name);
             s.cmd("leave BallL Midfield");
@@ -301,7 +334,7 @@ public class LevelTests {
             Assert.True(s.active("ScoreEntry"));
             Assert.Equal(score.ToString(), s.text("MyScore"));
             Assert.Equal("Enter Your Name", s.text("UserName"));
-            Assert.Contains("<ANALYTICS> event EASY / Score /  = " + score, s.log);
+            Assert.Contains("<ANALYTICS> event EASY /  / Score = " + score, s.log);
             s.cmd("tap Reset", "wait 3");
             Assert.Equal(0, s.score);
         }

@@ -71,6 +71,7 @@ public class ServerTests {
             Assert.True(s.active("LeaderboardUI"));
             Assert.False(s.active("LeaderboardOffline"));
             Assert.Equal("", s.text("Name1"));
+            Assert.False(s.active("BusyOverlay"));
         }
     }
 

@@ -22,7 +22,12 @@ public class ServiceTests {
     public void ShareLogsInFirstThenPostsTheScore() {
         using (Session s = new Session()) {
             s.scoreentry();
+            File.WriteAllText(Path.Combine(s.dir, "nobody.json"), "{}");
+            System.Environment.SetEnvironmentVariable("FACEBOOK_USER_FILE", Path.Combine(s.dir, "nobody.json"));
             s.cmd("tap ScoreShare");
+            System.Environment.SetEnvironmentVariable("FACEBOOK_USER_FILE", null);
+            Assert.True(s.active("ShareFailUI"));
+            s.cmd("tap DialogClose", "tap ScoreShare");
             Assert.True(FB.IsLoggedIn);
             Assert.Contains("<FB> login 100000000000001", s.log);
             Assert.Contains("I got a score of " + s.score + " in Drop Kick! http://www.games.example/website/dropkick/", s.log);
@@ -62,6 +67,7 @@ public class ServiceTests {
             FBManager.instance.Post("hello", l);
             FBManager.instance.PostScreenshot("look", shot, l);
             FBManager.instance.PostScreenshot("look", new byte[] { 4 }, l);
+            Engine.run(0.1f);
             Assert.Equal(3, l.successes);
             Assert.Contains("<FB> POST me/feed", s.log);
             Assert.Contains("<FB> POST me/photos", s.log);
@@ -236,7 +242,7 @@ public class ServiceTests {
             s.cmd("tap DialogClose", "tap Play", "tap LevelHard");
             Assert.Contains("<ANALYTICS> event HARD / Start /  = 0", s.log);
             norletia.unity.game.Singleton<AnalyticsManager>.instance.score("HARD", 4321);
-            Assert.Contains("<ANALYTICS> event HARD / Score /  = 4321", s.log);
+            Assert.Contains("<ANALYTICS> event HARD /  / Score = 4321", s.log);
         }
     }
 

@@ -40,11 +40,12 @@ public static class FB {
         if (onInitComplete != null) { onInitComplete(); }
     }
 
+    /// <summary>A user without an id stands for a player who cancels the login.</summary>
     public static void Login(string scope, FacebookDelegate callback) {
         UserId = (string)user()["id"];
-        IsLoggedIn = true;
-        Debug.Log("<FB> login " + UserId + " (" + scope + ")");
-        if (callback != null) { callback(new FBResult("{\"user_id\":\"" + UserId + "\"}", null)); }
+        IsLoggedIn = UserId != null;
+        Debug.Log(IsLoggedIn ? "<FB> login " + UserId + " (" + scope + ")" : "<FB> login cancelled");
+        if (callback != null) { callback(IsLoggedIn ? new FBResult("{\"user_id\":\"" + UserId + "\"}", null) : new FBResult(null, "cancelled")); }
     }
 
     public static void Logout() {

@@ -7,7 +7,7 @@ public class GoogleAnalyticsForApps {
 
     public void TrackAppview(string screen) { Debug.Log("<ANALYTICS> appview " + screen); }
 
-    public void TrackEvent(string category, string label, string action, int value) {
+    public void TrackEvent(string category, string action, string label, int value) {
         Debug.Log("<ANALYTICS> event " + category + " / " + action + " / " + label + " = " + value);
     }
 

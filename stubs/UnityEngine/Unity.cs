@@ -167,7 +167,8 @@ public class MonoBehaviour : Behaviour {
     public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
     public Coroutine StartCoroutine(string methodName, object value) {
         MethodInfo m = Engine.method(GetType(), methodName, value, true);
-        if (m == null) {
+        // Unlike a message, a coroutine given a value must take it.
+        if (m == null || (value != null && m.GetParameters().Length == 0)) {
             Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
             return null;
         }
@@ -264,6 +265,9 @@ public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 /// </summary>
 public static class Engine {
     public static float deltaTime = 0.02f;
+    /// <summary>The physics step: FixedUpdate runs once for each whole step that a frame's time covers.</summary>
+    public static readonly float fixedDeltaTime = 0.02f;
+    static float fixedtime;
     public static string persistentDataPath = setting("UNITY_PERSISTENT_DATA_PATH",
         Path.Combine(Path.GetTempPath(), "unity-standin", "persistent"));
     public static string streamingAssetsPath = setting("UNITY_STREAMING_ASSETS_PATH",
@@ -332,9 +336,10 @@ public static class Engine {
         frameno++;
         Time.time += deltaTime * Time.timeScale;
         Time.deltaTime = deltaTime * Time.timeScale;
+        fixedtime += deltaTime * Time.timeScale;
         input();
         startpass();
-        pass("FixedUpdate");
+        for (; fixedtime + 1e-5f >= fixedDeltaTime; fixedtime -= fixedDeltaTime) { pass("FixedUpdate"); }
         startpass();
         pass("Update");
         resume();
@@ -394,6 +399,8 @@ public static class Engine {
         routines.Clear();
         invokes.Clear();
         frameno = 0;
+        deltaTime = fixedDeltaTime;
+        fixedtime = 0;
         pendinglevel = null;
         quitrequested = false;
         quit = false;
@@ -881,7 +888,7 @@ public static class Time {
     public static float time { get; internal set; }
     public static float deltaTime { get; internal set; }
     public static float timeScale = 1f;
-    public static float fixedDeltaTime { get { return Engine.deltaTime; } }
+    public static float fixedDeltaTime { get { return Engine.fixedDeltaTime; } }
 }
 
 // ----------------------------------------------------------------- application, settings, logging

@@ -97,7 +97,6 @@ public class Chicken : Mineable{
 	}
 
 	void _onMineChicken(UnityEngine.Object o) {
-		hit = true;
 		
 		// might fail
 		try {// carefull
@@ -105,6 +104,7 @@ public class Chicken : Mineable{
 			MineEvent extra = (MineEvent)o;
 			// avoid bricks of another instances
 			if (extra.instanceID != GetInstanceID()) {return ; }
+			hit = true;
 		
 		// add feathers
 		GameObject o2 = (Instantiate(feathers, this.transform.position, this.transform.rotation)) as GameObject;

@@ -40,7 +40,7 @@ public class Referee : Mineable{
 		// The referee is stopped so it stays put where the card appears.
 		transform.rigidbody.angularVelocity = Vector3.zero;	
 		
-		StartCoroutine("coReferee", 0.5f);
+		StartCoroutine("coReferee");
 
 		} catch (Exception e) {
 			DBG.m(e);		

@@ -114,13 +114,11 @@ namespace norletia.unity.boppers {
 						}
 						
 						// A back row dock drawn for a draggable player is set aside in restack,
-						// and the next dock is drawn.
+						// and the next dock is drawn; with none left it keeps the back row dock.
 						if (drag != null && _dock.toprow) { //back row no dragbopper
-							while (_dock.toprow) {
+							while (_dock.toprow && stack.Count > 0) {
 								restack.Push(_dock);
-								if (stack.Count > 0) {
-									_dock = stack.Pop();
-								} 
+								_dock = stack.Pop();
 							}
 						}						
 						

@@ -181,7 +181,7 @@ namespace norletia.unity.boppers {
 				springJoint.connectedBody.velocity = Vector3.zero;
 				springJoint.connectedBody.angularVelocity = Vector3.zero;
 	
-				rigidbody.constraints = RigidbodyConstraints.FreezeAll;
+				springJoint.connectedBody.constraints = RigidbodyConstraints.FreezeAll;
 				
 				springJoint.connectedBody = null;
 			}

@@ -56,6 +56,7 @@ namespace norletia.unity.boppers {
 		                break;
 		                
 		            case TouchPhase.Ended :
+		            case TouchPhase.Canceled :
 		                up(t.position);
 		                break;
 		        } 

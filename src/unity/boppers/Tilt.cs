@@ -67,8 +67,8 @@ namespace norletia.unity.boppers
 				
 				if (tiltstart) {
 
-					// Easy tilts 4x, medium 2x, and any other level 1x. For example, x=0.2 with
-					// factor 15 on easy gives 12.
+					// Easy tilts 4x, medium 2x, and any other level 1x. For example, a tilt of 0.2
+					// from the baseline with factor 15 on easy gives 12.
 					float factor = 1;
 
 					Model.Level level = Model.instance.level;
@@ -91,7 +91,7 @@ namespace norletia.unity.boppers
 						waitingtiltactive = false;
 					}
 						
-					float x = accelerationX * tiltXFactor * factor;
+					float x = (accelerationX - originalaccelerationX) * tiltXFactor * factor;
 					float y = gravity.y; 
 					// Z gravity is always zeroed, even if the captured gravity had a z component.
 					float z = 0;

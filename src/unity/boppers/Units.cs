@@ -15,7 +15,7 @@ namespace norletia.unity.boppers {
 		/// </summary>
 		private void _onAddUnit(Object o) {
 			try {
-				GameObject gameObject = Instantiate(o, Vector3.zero, new Quaternion(0f, 0f, 0f, 0f)) as GameObject;
+				GameObject gameObject = Instantiate(o, Vector3.zero, Quaternion.identity) as GameObject;
 				gameObject.transform.parent = this.transform;
 			} catch(System.Exception e) {
 				norletia.unity.x.DBG.m(e);

@@ -74,6 +74,7 @@ namespace norletia.unity.facebook
 
 		    if (friendavatar.renderer != null && friendavatar.renderer.material != null)
 			     	friendavatar.renderer.material.mainTexture = www.texture;
+			www.Dispose();
 
 		}
 	

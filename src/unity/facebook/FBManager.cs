@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 using System.Collections.Generic;
 using Facebook.MiniJSON;
 
@@ -133,7 +134,7 @@ namespace norletia.unity.facebook
 		}
 		
 		public void PostScreenshot(string _text, string _filename, FBShareListener listener) {
-			_PostScreenshot(_text, _filename, listener);
+			StartCoroutine(_PostScreenshot(_text, _filename, listener));
 		}
 
 		public void PostScreenshot(string _text, byte[] bytes, FBShareListener listener) {
@@ -451,14 +452,15 @@ namespace norletia.unity.facebook
 		}
 		
 		
-		void _PostScreenshot(string _text, string _filename, FBShareListener listener) {
+		IEnumerator _PostScreenshot(string _text, string _filename, FBShareListener listener) {
 						
 			if (FB.IsLoggedIn) {
 						
 				sharelistener = listener;
 
-		        // The bytes are read without waiting for the file request to finish.
+		        // The bytes are read once the file request has finished.
 		        WWW www = new WWW("file://" + _filename);
+		        yield return www;
 			
 			    WWWForm form = new WWWForm();
 		        form.AddBinaryData("image", www.bytes);

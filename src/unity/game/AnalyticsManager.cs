@@ -67,7 +67,7 @@ namespace norletia.unity.game
 		
 		private void _logEvent(string category, string action = "", string label = "", int value = 0) {
 			if(useanalytics && ga != null) {
-				ga.TrackEvent(category, label, action, value);
+				ga.TrackEvent(category, action, label, value);
 			}
 		}	
 		

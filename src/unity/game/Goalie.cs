@@ -51,6 +51,9 @@ namespace norletia.unity.game {
 		public void onBallfieldToRight() {
 			_onBallfieldToRight();
 		}
+		public void onBallfieldSwitch() {
+			_onBallfieldSwitch();
+		}
 		#endregion
 		#region private methods
 		private void _Start() {
@@ -60,7 +63,9 @@ namespace norletia.unity.game {
 			eventbus = (EventBus) FindObjectOfType(typeof(EventBus));
 			
 			on = true;
-			ball = ballonleft;
+			// The ball on the saved side is the one in play.
+			Game game = FindObjectOfType<Game>();
+			ball = game != null && game.xdata.data.levelinfo != null && game.xdata.data.levelinfo.ballonright ? ballonright : ballonleft;
 			// Maps the menu difficulty onto goalie behaviour; any other menu level keeps the level
 			// set in the inspector.
 			switch(Model.instance.level) {
@@ -140,7 +145,7 @@ namespace norletia.unity.game {
 		}
 		private void expert() {
 			Vector3 pos = ball.transform.position;
-			Vector3 headingv = pos - goaliev;
+			Vector3 headingv = pos - this.transform.position;
 			float distance = headingv.magnitude;
 			// Within 12.5 units the goalie chases the ball; farther away it drifts back and forth
 			// at a quarter of the force.
@@ -187,6 +192,9 @@ namespace norletia.unity.game {
 		}
 		private void _onBallfieldToRight() {
 			ball = ballonright;
+		}
+		private void _onBallfieldSwitch() {
+			ball = ball == ballonleft ? ballonright : ballonleft;
 		}
 		#endregion
 

@@ -31,6 +31,8 @@ namespace norletia.unity.game {
 				
 				List<Mine> mlist = new List<Mine>();
 				JSONObject f = jsonobject.GetField("items");
+				// A page without its items list gives no entries.
+				if (f != null)
 				foreach (JSONObject json in f.list){
 					Mine m = Mine.fromJSON(json);
 					DBG.v(m);

@@ -31,6 +31,8 @@ namespace norletia.unity.game {
 				
 				List<Unit> ulist = new List<Unit>();
 				JSONObject f = jsonobject.GetField("items");
+				// A page without its items list gives no entries.
+				if (f != null)
 				foreach (JSONObject json in f.list){
 				
 					Unit u = Unit.fromJSON(json);

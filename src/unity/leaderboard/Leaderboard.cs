@@ -50,7 +50,7 @@ namespace norletia.unity.leaderboard {
 				leader.name = jsonobject.GetField("name").str;
 				leader.highscore = (int)jsonobject.GetField("highscore").n;
 				leader.timestamp = jsonobject.GetField("timestamp").str;
-			}catch(UnityException ue) {
+			}catch(System.Exception ue) {
 				Debug.Log(ue);
 			}
 			return leader;
@@ -89,7 +89,7 @@ namespace norletia.unity.leaderboard {
 					leads2.Add(lead);
 				}
 				board.leaders = leads2.ToArray();
-			}catch(UnityException ue) {
+			}catch(System.Exception ue) {
 				Debug.Log(ue);
 			}
 			return board;
@@ -236,11 +236,12 @@ namespace norletia.unity.leaderboard {
 				    this.leaderboard = LeaderBoard.parse(jsonobject);
 				} catch(UnityException u) {
 					Debug.Log(u);
-					// On a parse failure or network error the coroutine ends without firing
-					// "onFree".
+					// On a parse failure or network error the coroutine ends, firing "onFree".
+					eventbus.fire("onFree");
 					yield break;
 				}
             } else {
+				eventbus.fire("onFree");
 				yield break;
             }
 			if(level == Model.Level.ALL) {
@@ -321,6 +322,8 @@ namespace norletia.unity.leaderboard {
 			// Clearing the cached boards makes the next opening fetch fresh data.
 			alltimeleaderboard = null;
 			todayleaderboard = null;
+			allboardsalltime.Clear();
+			allboardstoday.Clear();
 		}
 	
 		#endregion

@@ -100,6 +100,7 @@ namespace norletia.unity.leaderboard {
 		private void _Update () {
         	if(keyboard != null) {
         		if(keyboard.done) {
+		        	username = keyboard.text.Length > 20 ? keyboard.text.Substring(0,20) : keyboard.text;
 		        	keyboard = null;
 		        	updateUserNameText();
 				} else if(keyboard.wasCanceled) {
@@ -305,10 +306,11 @@ namespace norletia.unity.leaderboard {
 		}
 		private void _FBLoginComplete() {
 			// The share goes ahead only if login succeeded and a share was waiting; anything else
-			// is reported as a failure.
+			// is reported as a failure, and a later tap may share again.
 			if(FB.IsLoggedIn && pendingshare) {
 				share();
 			} else {
+				pendingshare = false;
 				_FBShareFail();
 			}
 		}

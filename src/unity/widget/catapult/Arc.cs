@@ -5,7 +5,8 @@ using norletia.unity.x;
 namespace norletia.unity.widget.catapult {
 	/// <summary>
 	/// Drag surface for Shot. A press on this collider moves the ball, and release fires it once.
-	/// Input is read in FixedUpdate, with touch preferred over mouse.
+	/// Input is read in Update, so no press or release of a frame is missed, with touch preferred
+	/// over mouse.
 	/// </summary>
 	public class Arc : MonoBehaviour {
 	
@@ -22,8 +23,8 @@ namespace norletia.unity.widget.catapult {
 			_Start();
 		}
 
-		private void FixedUpdate() {
-			_FixedUpdate();
+		private void Update() {
+			_Update();
 		}
 
 		public void onBusy() {
@@ -50,7 +51,7 @@ namespace norletia.unity.widget.catapult {
             on = true;
 		}
 
-        private void _FixedUpdate() {
+        private void _Update() {
             if (!on) {
                 return;
             }
