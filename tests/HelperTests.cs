@@ -41,6 +41,19 @@ public class HelperTests {
     }
 
     [Fact]
+    public void CanonicalNamesThePlatformItRunsOn() {
+        RuntimePlatform was = Engine.platform;
+        try {
+            Engine.platform = RuntimePlatform.Android;
+            Assert.Equal("android/a.json", Service.canonical("[platform]/a.json"));
+            Engine.platform = RuntimePlatform.LinuxPlayer;
+            Assert.Equal("standalone/a.json", Service.canonical("[platform]/a.json"));
+        } finally {
+            Engine.platform = was;
+        }
+    }
+
+    [Fact]
     public void UnitsAndMinesRepliesParse() {
         JSONObject units = new JSONObject("{\"errorcode\":0,\"server\":\"s1\",\"items\":{\"totalitems\":60,\"numitems\":2,\"items\":[" +
             "{\"id\":1,\"version\":3,\"productid\":\"unit.cone\",\"objectid\":\"cone\"},{\"id\":2,\"version\":1,\"productid\":\"unit.flag\",\"objectid\":\"flag\"}]}}");

@@ -48,6 +48,10 @@ public class HomeTests {
             int mark = s.log.LastIndexOf("<LEVEL 1 Home>");
             Assert.DoesNotContain("/status", s.since(mark));
             Assert.True(s.active("HomePlay(Clone)"));
+            HomePlay playing = s.get<HomePlay>();
+            playing.invoke(Play.State.playPlay, false); // asked to stay
+            Engine.run(0.5f);
+            Assert.Contains(playing.gameObject, Engine.loaded);
         }
     }
 

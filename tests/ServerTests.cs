@@ -88,7 +88,7 @@ public class ServerTests {
             s.cmd("tap NorletiaGame1", "tap NorletiaGame3", "tap MoreRateThis");
             Assert.Contains("<OPEN URL> market://details?id=com.example.one", s.log);
             Assert.Contains("<OPEN URL> market://details?id=com.example.three", s.log);
-            Assert.Contains("<OPEN URL> market://details?id=com.norletia.freekick", s.log);
+            Assert.Contains("<OPEN URL> market://details?id=com.norletia.dropkick", s.log);
             s.cmd("tap MoreBack");
             Assert.Equal("Home", Application.loadedLevelName);
             s.cmd("tap MoreFromNorletia", "key Escape");

@@ -155,7 +155,7 @@ namespace norletia.unity.morejargon {
 					var jsonobject = new JSONObject(json, -2, false, false);
 					
 					games = MoreNorletiaGames.parse(jsonobject);
-				} catch (UnityException x){
+				} catch (System.Exception x){
 					Debug.Log(x);
 				}
 			}
@@ -183,6 +183,11 @@ namespace norletia.unity.morejargon {
 			WWW www = new WWW (avatarurl);
 			yield return www;
 			
+			// A failed download leaves the slot hidden.
+			if (!string.IsNullOrEmpty(www.error)){
+				yield break;
+			}
+			
 			Texture2D tex = www.texture;
 			SpriteRenderer sr = gameSprites[index];
 			
@@ -200,9 +205,9 @@ namespace norletia.unity.morejargon {
 			
 			// Store link for this game; the web address is always overwritten by the store branch.
 			if (useamazon == 1){
-				url = "amzn://apps/android?p=com.norletia.freekick";
+				url = "amzn://apps/android?p=" + MoreNorletiaGames.BUNDLE;
 			} else {
-				url = "market://details?id=com.norletia.freekick";
+				url = "market://details?id=" + MoreNorletiaGames.BUNDLE;
 			}
 			
 			Application.OpenURL(url);

@@ -20,12 +20,10 @@ public class Configuration : MonoBehaviour {
     private void OnApplicationQuit() { DBG.w("<GOODBYE>"); }
 
     private void _Awake() {
-        // These are set before the singleton check, so a duplicate still overwrites the switches
-        // for a moment before it is destroyed.
-        DBG.debug = debug;
-        DBG.verbose = verbose;
-
+        // Only the first copy sets the switches; a duplicate is destroyed.
         if (instance == null) {
+            DBG.debug = debug;
+            DBG.verbose = verbose;
             DBG.w("<NORLETIA UNITY X V1.003>");
             DBG.w("<CONFIGURATION>");
             instance = this;

@@ -65,7 +65,8 @@ public class DataSerializer {
         FileStream stream = null;
 
         try {
-            stream = File.Open(path, FileMode.Create);
+            // The data is written beside the file first, so a failed save leaves the saved file.
+            stream = File.Open(path + ".tmp", FileMode.Create);
             XmlSerializer x = new XmlSerializer(typeof(T));
             writer = new XmlTextWriter(stream, Encoding.UTF8);
             writer.Formatting = Formatting.Indented;
@@ -74,6 +75,8 @@ public class DataSerializer {
 
             writer.Flush();
             writer.Close();
+            if (File.Exists(path)) { File.Delete(path); }
+            File.Move(path + ".tmp", path);
 
             // The hash is taken only after the writer is closed, so it covers the complete file.
             DataFileHasher.persisthash(path);

@@ -4,14 +4,13 @@ using UnityEngine;
 namespace norletia.unity.x {
 public static class Extensions {
     /// <summary>
-    /// Each slot swaps with a random index over the whole range, so the orders are not uniformly
-    /// likely.
+    /// Each slot swaps with a random index at or after it, so every order is equally likely.
     /// </summary>
     public static void shuffle<T>(this IList<T> items) {
         if (items == null) { return; }
         for (int last = items.Count - 1, p = 0; p <= last; p++) {
-            // With Random.Range on ints, the upper bound is exclusive, so q runs from 0 to last.
-            int q = Random.Range(0, last + 1);
+            // With Random.Range on ints, the upper bound is exclusive, so q runs from p to last.
+            int q = Random.Range(p, last + 1);
             T tmp = items[p];
             items[p] = items[q];
             items[q] = tmp;
@@ -21,7 +20,7 @@ public static class Extensions {
     public static void shuffle<T>(this T[] items) {
         if (items == null) { return; }
         for (int last = items.Length - 1, p = 0; p <= last; p++) {
-            int q = Random.Range(0, last + 1);
+            int q = Random.Range(p, last + 1);
             T tmp = items[p];
             items[p] = items[q];
             items[q] = tmp;

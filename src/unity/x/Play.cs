@@ -101,7 +101,7 @@ public class Play : MonoBehaviour, StateMachine.Listener
         // Hashes with no entry are ignored.
         if (statemap.TryGetValue(state, out go))
         {
-		    GameObject o = Instantiate(go, Vector3.zero, new Quaternion(0f, 0f, 0f, 0f)) as GameObject;
+		    GameObject o = Instantiate(go, Vector3.zero, Quaternion.identity) as GameObject;
 		    o.transform.parent = this.transform;
         }
 	}

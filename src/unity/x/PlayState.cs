@@ -24,21 +24,25 @@ public class PlayState : MonoBehaviour
 
 	void _invoke(Play.State playstate, bool destroy)
 	{
-		this.StartCoroutine (coInvoke (playstate));
+		this.StartCoroutine (coInvoke (playstate, destroy));
 	}
 
-	IEnumerator coInvoke(Play.State playstate)
+	IEnumerator coInvoke(Play.State playstate, bool destroy)
 	{
 		yield return new WaitForSeconds (0.1F);
 
-		// Nothing happens unless this object is parented under a Play, and then the object stays
+		// Nothing happens unless this object is parented under a Play; otherwise the object stays
 		// alive.
 		Play play = transform.parent == null ? null : transform.parent.GetComponent (typeof(Play)) as Play;
 		if (play != null)
 		{
 			play.invoke (playstate);
-			// The object is destroyed only after the trigger is requested, with a 0.1 s delay.
-			GameObject.Destroy (this.gameObject, 0.1F);
+			// Unless destroy is false, the object is destroyed after the trigger is requested,
+			// with a 0.1 s delay.
+			if (destroy)
+			{
+				GameObject.Destroy (this.gameObject, 0.1F);
+			}
 		}
 	}
 }

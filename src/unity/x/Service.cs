@@ -69,6 +69,7 @@ public class Service : MonoBehaviour
     protected string platform()
     {
         string platform = "standalone";
+        if (Application.platform == RuntimePlatform.Android)
     		platform = "android";
 		return platform;
     }
@@ -102,8 +103,8 @@ public class Service : MonoBehaviour
 
     /// <summary>
     /// Fills in placeholders, e.g. "[streamingassets]/[platform]/a.json" becomes
-    /// "&lt;streamingAssetsPath&gt;/android/a.json". A null url yields an empty string through the
-    /// concatenation.
+    /// "&lt;streamingAssetsPath&gt;/android/a.json" on Android ("standalone" elsewhere). A null url
+    /// yields an empty string through the concatenation.
     /// </summary>
     private static string _canonical(string url)
 	{
@@ -114,6 +115,7 @@ public class Service : MonoBehaviour
 		c = c.Replace("[streamingassets]", streamingassets);
 		
 		string platform = "standalone";
+		if (Application.platform == RuntimePlatform.Android)
 			platform = "android";
 		c = c.Replace("[platform]", platform);
 		
