@@ -1,5 +1,5 @@
 using System.Linq;
-using System.Threading.Tasks;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 using norletia.unity.x;
@@ -79,7 +79,9 @@ public class LevelTests {
             // Only back-row docks left when a draggable player draws: it takes one, and every player is placed.
             foreach (Dock d in s.find("Docks").GetComponentsInChildren<Dock>()) { d.toprow = true; }
             Model.instance.level = Model.Level.HARD;
-            Assert.True(Task.Run(() => s.find("Docks").SendMessage("Start", SendMessageOptions.DontRequireReceiver)).Wait(5000));
+            Thread start = new Thread(() => s.find("Docks").SendMessage("Start", SendMessageOptions.DontRequireReceiver)) { IsBackground = true };
+            start.Start();
+            Assert.True(start.Join(5000));
             players = s.find("Dockables").GetComponentsInChildren<Bopper>();
             Assert.Equal(4, players.Select(p => p.transform.position).Distinct().Count());
         }
