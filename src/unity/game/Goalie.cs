@@ -22,6 +22,7 @@ namespace norletia.unity.game {
 		protected EventBus eventbus = null;
 		#endregion
 		#region private declarations
+		private Vector3 goaliev;
 		private float slider;
 		private float tick = 0.0f;
 		private bool on = false;
@@ -57,6 +58,8 @@ namespace norletia.unity.game {
 		#region private methods
 		private void _Start() {
 			// IMPORTANT: Assume we are goalie on the left side
+			goaliev = this.transform.position;
+			
 			eventbus = (EventBus) FindObjectOfType(typeof(EventBus));
 			
 			on = true;

@@ -66,7 +66,7 @@ public class Service : MonoBehaviour
         }
 	}
 	
-    protected static string platform()
+    protected string platform()
     {
         string platform = "standalone";
         if (Application.platform == RuntimePlatform.Android)
@@ -114,7 +114,10 @@ public class Service : MonoBehaviour
 		streamingassets = Application.streamingAssetsPath; // Path to StreamingAssets https://docs.unity3d.com/Documentation/Manual/StreamingAssets.html
 		c = c.Replace("[streamingassets]", streamingassets);
 		
-		c = c.Replace("[platform]", platform());
+		string platform = "standalone";
+		if (Application.platform == RuntimePlatform.Android)
+			platform = "android";
+		c = c.Replace("[platform]", platform);
 		
 		return c;
 	}
