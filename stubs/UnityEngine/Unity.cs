@@ -818,7 +818,7 @@ public static class Engine {
     static bool ready(Routine r) {
         if (r.frame >= frameno) { return false; }
         if (r.wait is WaitForSeconds) { return Time.time >= r.since + ((WaitForSeconds)r.wait).seconds - deltaTime / 2; }
-        if (r.wait is WWW) { return ((WWW)r.wait).isDone; }
+        if (r.wait is WWW) { ((WWW)r.wait).complete(); return true; }
         if (r.wait is Coroutine) { return ((Coroutine)r.wait).done; }
         return true;
     }
@@ -1495,30 +1495,43 @@ public sealed class Animator : Behaviour {
 // ----------------------------------------------------------------- web, asset bundles, cache
 
 /// <summary>
-/// An HTTP GET through HttpClient, done when it is made; a file for file:// or a path with no
-/// scheme. UNITY_HOSTS ("name=127.0.0.1:PORT,...") sends a host name to another address. An
+/// An HTTP GET through HttpClient, or a file for file:// or a path with no scheme. As in Unity,
+/// it is done only once a coroutine has waited on it; its results throw before that. UNITY_HOSTS ("name=127.0.0.1:PORT,...") sends a host name to another address. An
 /// http(s) request fails while internetReachability is NotReachable.
 /// </summary>
 public sealed class WWW : IDisposable {
     static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
     byte[] data;
+    string fault;
+    string cachekey;
 
     public readonly string url;
-    public string error { get; private set; }
-    public bool isDone { get { return true; } }
+    public string error { get { return ready().fault; } }
+    public bool isDone { get; private set; }
 
-    public WWW(string url) {
-        this.url = url;
-        try {
-            data = fetch(url);
-        } catch (Exception x) {
-            error = x.Message;
-        }
-    }
+    public WWW(string url) { this.url = url; }
 
     WWW(string url, byte[] data) {
         this.url = url;
         this.data = data;
+        isDone = true;
+    }
+
+    /// <summary>The engine fetches when a coroutine waits on this request.</summary>
+    internal void complete() {
+        if (isDone) { return; }
+        isDone = true;
+        try {
+            data = fetch(url);
+        } catch (Exception x) {
+            fault = x.Message;
+        }
+        if (cachekey != null && fault == null) { Caching.stored[cachekey] = data; }
+    }
+
+    WWW ready() {
+        if (!isDone) { throw new UnityException("WWW is still downloading: " + url); }
+        return this;
     }
 
     byte[] fetch(string u) {
@@ -1536,13 +1549,13 @@ public sealed class WWW : IDisposable {
             }
             HttpResponseMessage response = client.GetAsync(target.Uri).GetAwaiter().GetResult();
             byte[] body = response.Content.ReadAsByteArrayAsync().GetAwaiter().GetResult();
-            if (!response.IsSuccessStatusCode) { error = (int)response.StatusCode + " " + response.ReasonPhrase; }
+            if (!response.IsSuccessStatusCode) { fault = (int)response.StatusCode + " " + response.ReasonPhrase; }
             return body;
         }
         return File.ReadAllBytes(u.StartsWith("file://") ? u.Substring("file://".Length) : u);
     }
 
-    public byte[] bytes { get { return data ?? new byte[0]; } }
+    public byte[] bytes { get { return ready().data ?? new byte[0]; } }
     public string text { get { return Encoding.UTF8.GetString(bytes).TrimStart('\uFEFF'); } }
 
     /// <summary>A PNG's size from its header; other data gives Unity's 8x8 placeholder.</summary>
@@ -1563,9 +1576,7 @@ public sealed class WWW : IDisposable {
     public static WWW LoadFromCacheOrDownload(string url, int version) {
         byte[] cached;
         if (Caching.stored.TryGetValue(url + "#" + version, out cached)) { return new WWW(url, cached); }
-        WWW www = new WWW(url);
-        if (www.error == null) { Caching.stored[url + "#" + version] = www.bytes; }
-        return www;
+        return new WWW(url) { cachekey = url + "#" + version };
     }
 
     public void Dispose() {}
