@@ -64,6 +64,7 @@ public class LevelTests {
             Vector3[] slots = s.find("Mines").GetComponentsInChildren<norletia.unity.boppers.Mine>().Select(m => m.transform.position).ToArray();
             Assert.All(s.find("Mineables").GetComponentsInChildren<Mineable>(), m => Assert.Contains(slots, v =>
                 Mathf.Abs(v.x - m.transform.position.x) < 0.01f && Mathf.Abs(v.y - m.transform.position.y) < 0.01f));
+            Assert.DoesNotContain("zero quaternion", s.log); // units, mines and state prefabs spawn unturned
 
             Assert.True(s.active("BallfieldLeft"));
             Assert.True(s.active("CatapultL"));

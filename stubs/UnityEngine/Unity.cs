@@ -1026,10 +1026,13 @@ public struct Quaternion {
 
     public static Quaternion identity { get { return new Quaternion(0, 0, 0, 1); } }
 
-    // Unity turns a zero quaternion into no rotation when it is assigned.
+    // A zero quaternion is no rotation: Unity reports it as invalid, and here the object is left unturned.
     internal static Quaternion safe(Quaternion q) {
         double n = Math.Sqrt(q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w);
-        if (n < 1e-6) { return identity; }
+        if (n < 1e-6) {
+            Debug.LogError("Invalid rotation: a zero quaternion");
+            return identity;
+        }
         return new Quaternion((float)(q.x / n), (float)(q.y / n), (float)(q.z / n), (float)(q.w / n));
     }
 

@@ -72,11 +72,11 @@ namespace norletia.unity.boppers
 				
 				// The clone is placed at the origin first and is only moved after it is reparented
 				// under mineables.
-				GameObject clone = Instantiate(o, Vector3.zero, new Quaternion(0,0,0,0)) as GameObject;
+				GameObject clone = Instantiate(o, Vector3.zero, Quaternion.identity) as GameObject;
 
 	
 				clone.transform.position = mine.transform.position;
-				clone.transform.rotation = new Quaternion(0,0,0,0);
+				clone.transform.rotation = Quaternion.identity;
 				clone.transform.parent = mineables.transform;
 				// The rotation is copied from the template's local rotation, so the template
 				// should be a GameObject, or go is null and the catch logs it.
