@@ -1499,8 +1499,9 @@ public sealed class Animator : Behaviour {
 
 /// <summary>
 /// An HTTP GET through HttpClient, or a file for file:// or a path with no scheme. As in Unity,
-/// it is done only once a coroutine has waited on it; its results throw before that. UNITY_HOSTS ("name=127.0.0.1:PORT,...") sends a host name to another address. An
-/// http(s) request fails while internetReachability is NotReachable.
+/// it is done only once a coroutine has waited on it; its results throw before that.
+/// UNITY_HOSTS ("name=127.0.0.1:PORT,...") sends a host name to another address. An http(s)
+/// request fails while internetReachability is NotReachable.
 /// </summary>
 public sealed class WWW : IDisposable {
     static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
@@ -1577,9 +1578,10 @@ public sealed class WWW : IDisposable {
     public static string EscapeURL(string s) { return System.Net.WebUtility.UrlEncode(s); }
 
     public static WWW LoadFromCacheOrDownload(string url, int version) {
+        string key = url + "#" + version;
         byte[] cached;
-        if (Caching.stored.TryGetValue(url + "#" + version, out cached)) { return new WWW(url, cached); }
-        return new WWW(url) { cachekey = url + "#" + version };
+        if (Caching.stored.TryGetValue(key, out cached)) { return new WWW(url, cached); }
+        return new WWW(url) { cachekey = key };
     }
 
     public void Dispose() {}
