@@ -79,7 +79,7 @@ namespace norletia.unity.game {
 			
         		Docks docks = FindObjectOfType<Docks>();
 				if(docks != null) {
-					Dockables dockables = docks.dockables as Dockables;
+					Dockables dockables = docks.dockables;
 					Dockable[] ds = dockables.GetComponentsInChildren<Dockable>();
 					foreach(Dockable dockable in ds) { 
 						CapsuleCollider cc = dockable.GetComponent<CapsuleCollider>();

@@ -72,7 +72,7 @@ namespace norletia.unity.game {
 		private void _ceaseSFX(){
 			
 			// Stops every AudioSource on this object except the music.
-			AudioSource[] sources = (AudioSource[])GetComponents<AudioSource>();
+			AudioSource[] sources = GetComponents<AudioSource>();
 			if (sources!=null){
 				
 				foreach (AudioSource a in sources){

@@ -124,7 +124,7 @@ public class Inputs : MonoBehaviour {
                 // Only the press reaches drag objects; the drag itself follows the mouse button
                 // inside Drag.
                 if (draghitflag) {
-                    GameObject draggo = (GameObject)draghit.transform.gameObject;
+                    GameObject draggo = draghit.transform.gameObject;
                     switch (action) {
                     case BEG:
                         draggo.SendMessage("InputDown", SendMessageOptions.DontRequireReceiver);
