@@ -122,9 +122,7 @@ namespace norletia.unity.boppers {
 							}
 						}						
 						
-						var dock = _dock.transform.position;
-						
-						dockable.transform.position = dock;
+						dockable.transform.position = _dock.transform.position;
 						
 						Vector3 localposition = dockable.transform.localPosition;
 						// Only the local height is overridden, so every player sits at dockableY.

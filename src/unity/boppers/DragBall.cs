@@ -135,8 +135,7 @@ namespace norletia.unity.boppers {
 			
 			while (Input.GetMouseButton (0)) {								
 				Ray ray = cam.ScreenPointToRay (Input.mousePosition);
-				var point = ray.GetPoint(distance);
-				springJoint.transform.position = point;
+				springJoint.transform.position = ray.GetPoint(distance);
 				yield return null;			
 			}
 			

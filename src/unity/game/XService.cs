@@ -268,9 +268,7 @@ public class XService : Service
 
 	string _storageurl(string objectid)
 	{
-		string url = this.url(host) + "/storage/v1/download" + "/" + bucket + "/" + objectid;
-		
-		return url;
+		return this.url(host) + "/storage/v1/download" + "/" + bucket + "/" + objectid;
 	}
 
 }
