@@ -44,7 +44,7 @@ public class Chicken : Mineable{
 	}
 	#endregion
 	
-	#region processed
+	#region IMPL
 
 	void _Start() {
 		
@@ -107,10 +107,10 @@ public class Chicken : Mineable{
 			hit = true;
 		
 		// add feathers
-		GameObject o2 = (Instantiate(feathers, this.transform.position, this.transform.rotation)) as GameObject;
+		GameObject featherclone = (Instantiate(feathers, this.transform.position, this.transform.rotation)) as GameObject;
 		
 		// keep hierarchy
-		o2.transform.parent = transform;
+		featherclone.transform.parent = transform;
 		
 		// according to player
 		if (game.xdata.data.optionsinfo.soundOn) {

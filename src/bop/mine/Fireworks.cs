@@ -31,9 +31,9 @@ public class Fireworks : Mineable{
 			
 		
 		// show fireworks
-		GameObject o2 = Instantiate(fireworkDisplay, this.transform.position, this.transform.rotation) as GameObject;
+		GameObject display = Instantiate(fireworkDisplay, this.transform.position, this.transform.rotation) as GameObject;
 		// keep hierarchy
-		o2.transform.parent = transform;
+		display.transform.parent = transform;
 		
 		// sound
 		playSound();

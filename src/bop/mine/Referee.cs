@@ -59,21 +59,21 @@ public class Referee : Mineable{
 		playSound();
 
 		// show yellow card
-		GameObject o2 = Instantiate(refereeYellowCard) as GameObject;
-		o2.transform.parent = transform;
-		Vector3 ref1pos = o2.transform.localPosition;
+		GameObject card = Instantiate(refereeYellowCard) as GameObject;
+		card.transform.parent = transform;
+		Vector3 cardpos = card.transform.localPosition;
 		// The card is placed 9 units up in the referee's local space.
-		ref1pos.y = 9.0f;
-		o2.transform.localPosition = ref1pos;
+		cardpos.y = 9.0f;
+		card.transform.localPosition = cardpos;
 		
 		// animate card, remove it after 2.5sec
-		Animator animator = o2.GetComponentInChildren<Animator>();
+		Animator animator = card.GetComponentInChildren<Animator>();
 		if (animator != null)
 		{
 			animator.SetTrigger("showyellowcard");
 		}
 		// The card is destroyed after 2.5 s whether or not an animator was found.
-		Destroy(o2.gameObject, 2.5f);
+		Destroy(card.gameObject, 2.5f);
 
 		bopperPoint();
 		bopperScorePoint();

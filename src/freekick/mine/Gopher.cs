@@ -56,7 +56,7 @@ public class Gopher : Mineable{
 
 		if (Time.time > tick) {
 			
-			float mul = 1.0f;
+			float delay = 1.0f;
 			
 			// if it's not peeking already, tease it
 			if (!peeking)
@@ -68,12 +68,12 @@ public class Gopher : Mineable{
 				{
 					// peek
 					gopheranimator.SetTrigger("peek");
-					mul = 2.5f;
+					delay = 2.5f;
 				}
 			}
 			
 			// next check for popup too soon
-			tick = Time.time + mul;
+			tick = Time.time + delay;
 		}
 		
 	}

@@ -33,10 +33,10 @@ public class Mower : Mineable{
 	private void _Update() {
 		if (!initialized) {
 			// rotate a random amount the first time
-			float randomx = UnityEngine.Random.Range(0, 360);
+			float randomy = UnityEngine.Random.Range(0, 360);
 			// This is a one-off yaw of 0..359 degrees, since integer Random.Range excludes the
 			// maximum.
-			transform.Rotate(new Vector3(0f, randomx, 0f));			
+			transform.Rotate(new Vector3(0f, randomy, 0f));			
 			
 			initialized =true;
 		}

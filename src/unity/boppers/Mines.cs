@@ -40,17 +40,17 @@ namespace norletia.unity.boppers
 				stack.Push(child);
 			}
 
-			List<Mineable> minelist2 = new List<Mineable>();
+			List<Mineable> mineablelist = new List<Mineable>();
 
-			Mineable[] children2 = mineables.GetComponentsInChildren<Mineable>();
-			minelist2.AddRange(children2);
+			Mineable[] mineablechildren = mineables.GetComponentsInChildren<Mineable>();
+			mineablelist.AddRange(mineablechildren);
 
 
 			// Every template piece is hidden and listed as a default; only clones made by
 			// onAddMine show up in play.
 			MinesManager.instance.defaultmineablelist.Clear();
 
-			foreach (Mineable child in minelist2) {
+			foreach (Mineable child in mineablelist) {
 				child.gameObject.SetActive(false);
 				MinesManager.instance.defaultmineablelist.Add(child.gameObject);
 			}

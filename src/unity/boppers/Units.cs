@@ -15,8 +15,8 @@ namespace norletia.unity.boppers {
 		/// </summary>
 		private void _onAddUnit(Object o) {
 			try {
-				GameObject gameObject = Instantiate(o, Vector3.zero, Quaternion.identity) as GameObject;
-				gameObject.transform.parent = this.transform;
+				GameObject clone = Instantiate(o, Vector3.zero, Quaternion.identity) as GameObject;
+				clone.transform.parent = this.transform;
 			} catch(System.Exception e) {
 				norletia.unity.x.DBG.m(e);
 			}

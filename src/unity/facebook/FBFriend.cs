@@ -13,22 +13,22 @@ namespace norletia.unity.facebook
 		/// </summary>
 		public FBFriend( Dictionary<string,object> dict )
 		{
-			object friends;
+			object value;
 				
-			if ( dict.TryGetValue("id", out friends) )
+			if ( dict.TryGetValue("id", out value) )
 			{
-				friendid = friends as string;
+				friendid = value as string;
 			}
 				
-			if ( dict.TryGetValue("name", out friends) )
+			if ( dict.TryGetValue("name", out value) )
 			{
-				friendname = friends as string;
+				friendname = value as string;
 			}
 				
-			if ( dict.TryGetValue("picture", out friends) )
+			if ( dict.TryGetValue("picture", out value) )
 			{
 				// The url sits inside a nested picture object.
-				Dictionary<string, object> pictureDict = friends as Dictionary<string, object>;
+				Dictionary<string, object> pictureDict = value as Dictionary<string, object>;
 				object pictureUrlObj;
 
 				if ( pictureDict != null && pictureDict.TryGetValue ( "url", out pictureUrlObj ) ) 

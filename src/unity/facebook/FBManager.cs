@@ -225,10 +225,10 @@ namespace norletia.unity.facebook
 		}
 	
 		void _Share() {
-			Dictionary<string, string[]> mediaSource = new Dictionary<string, string[]>();
+			Dictionary<string, string[]> properties = new Dictionary<string, string[]>();
 	        // The pending fields are cleared right after the feed call, so every share starts
 	        // empty.
-	        FB.Feed (shareuser, sharelink, shareheader, string.Empty, sharecaption, shareimageurl, string.Empty, string.Empty, string.Empty, string.Empty, mediaSource, onShareResult);
+	        FB.Feed (shareuser, sharelink, shareheader, string.Empty, sharecaption, shareimageurl, string.Empty, string.Empty, string.Empty, string.Empty, properties, onShareResult);
 			
 			shareuser = string.Empty;
 			shareheader = string.Empty;

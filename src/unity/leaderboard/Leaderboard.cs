@@ -83,12 +83,12 @@ namespace norletia.unity.leaderboard {
 				board.totalleaders = (int)lead_obj.GetField("totalleaders").n;
 				board.numleaders = (int)lead_obj.GetField("numleaders").n;
 				JSONObject leads = lead_obj.GetField("leaders");
-				List<Leader> leads2 = new List<Leader>();
-				foreach(JSONObject object1 in leads.list) {
-					Leader lead = Leader.parse(object1);
-					leads2.Add(lead);
+				List<Leader> leaderlist = new List<Leader>();
+				foreach(JSONObject leaderobject in leads.list) {
+					Leader lead = Leader.parse(leaderobject);
+					leaderlist.Add(lead);
 				}
-				board.leaders = leads2.ToArray();
+				board.leaders = leaderlist.ToArray();
 			}catch(System.Exception ue) {
 				Debug.Log(ue);
 			}
@@ -216,7 +216,7 @@ namespace norletia.unity.leaderboard {
 			setSprites();
 			fetch();
 		}
-		IEnumerator coLeaderboard(Dictionary<string,string> leaders) {
+		IEnumerator coLeaderboard(Dictionary<string,string> queryparams) {
 			eventbus.fire("onBusy");
 			this.leaderboard = null;
         	// "leaders" gives all-time standings; "recent" gives the last two days for the today
@@ -224,7 +224,7 @@ namespace norletia.unity.leaderboard {
         	string api = alltime ? "leaders" : "recent";
         	string service = xservice.service(false) + 
 				"/leaderboard/v1/" + api + "?leaderboard=dropkickleaderboard";
-			foreach(string key in leaders.Keys) service += "&" + key + "=" + leaders[key];
+			foreach(string key in queryparams.Keys) service += "&" + key + "=" + queryparams[key];
 			if(!alltime)
 				service += "&days=2";
 			WWW www = new WWW(service);

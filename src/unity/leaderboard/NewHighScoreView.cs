@@ -254,7 +254,7 @@ namespace norletia.unity.leaderboard {
 			eventbus.fire("onBusy");
 			StartCoroutine(coLeaderboard(leaderparams));
 		}
-		IEnumerator coLeaderboard(Dictionary<string,string> leader) {
+		IEnumerator coLeaderboard(Dictionary<string,string> leaderparams) {
         	string api = "place";
         	// Without a name or a positive score nothing is placed; the board is only read.
         	if(username == null || username.Length == 0 || score <= 0) {
@@ -263,7 +263,7 @@ namespace norletia.unity.leaderboard {
         	string service = xservice.service(false) + 
 				"/leaderboard/v1/" + api + "?leaderboard=dropkickleaderboard";
 			// Values are URL-escaped and a null value is sent as empty.
-			foreach(string key in leader.Keys) service += "&" + key + "=" + WWW.EscapeURL(leader[key] ?? string.Empty);
+			foreach(string key in leaderparams.Keys) service += "&" + key + "=" + WWW.EscapeURL(leaderparams[key] ?? string.Empty);
 			WWW www = new WWW(service);
 			yield return www;
 			eventbus.fire("onFree");

@@ -173,14 +173,14 @@ namespace norletia.unity.morejargon {
 			
 		}
 		
-		private IEnumerator fetchGameImage(string avatarurl, int index){
+		private IEnumerator fetchGameImage(string iconurl, int index){
 			
 			// The list may hold more games than slots; the extras are ignored.
 			if (index >= gameSprites.Length){
 				yield break;
 			}
 			
-			WWW www = new WWW (avatarurl);
+			WWW www = new WWW (iconurl);
 			yield return www;
 			
 			// A failed download leaves the slot hidden.

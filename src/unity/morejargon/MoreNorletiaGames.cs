@@ -29,13 +29,13 @@ namespace norletia.unity.morejargon {
 				o.totalgames = (int)moregames.GetField("totalgames").n;
 				o.numgames = (int)moregames.GetField("numgames").n;
 				
-				JSONObject f = moregames.GetField("games");
+				JSONObject gamesjson = moregames.GetField("games");
 				List<NorletiaGame> mlist = new List<NorletiaGame>();
-				foreach (JSONObject json in f.list) {
-					NorletiaGame jg = NorletiaGame.parse(json);
+				foreach (JSONObject json in gamesjson.list) {
+					NorletiaGame game = NorletiaGame.parse(json);
 					// Compared with BUNDLE, so a null bundleid is still kept.
-					if (!BUNDLE.Equals(jg.bundleid)){
-						mlist.Add(jg);
+					if (!BUNDLE.Equals(game.bundleid)){
+						mlist.Add(game);
 					}
 				}
 				

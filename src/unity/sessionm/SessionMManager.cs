@@ -69,8 +69,8 @@ namespace norletia.unity.sessionm {
 		// impl
 		private void _Awake(){
 			// Only the exact stored string "False" disables it; a missing key keeps it on.
-			string f = PlayerPrefs.GetString("sessionm_optin");
-			this.optIn = f == null || !f.Equals(false.ToString()); 
+			string stored = PlayerPrefs.GetString("sessionm_optin");
+			this.optIn = stored == null || !stored.Equals(false.ToString()); 
 		}
 		
 		private void _installListeners(){

@@ -27,8 +27,8 @@ namespace norletia.unity.sessionm {
 		// impl
 		private void _Start(){
 			// The stored marker makes later launches skip the welcome.
-			string f = PlayerPrefs.GetString("firstPlay");
-			if (f==null || f.Length==0){
+			string stored = PlayerPrefs.GetString("firstPlay");
+			if (stored==null || stored.Length==0){
 				PlayerPrefs.SetString("firstPlay",false.ToString());
 				this.firstplay = true;
 			}

@@ -15,7 +15,7 @@ public class Command : MonoBehaviour {
     private Vector3 normalv;
     private Vector3 hilitev;
 
-    private float startms;
+    private float starttime;
     private bool expended;
     private bool hilite;
 
@@ -47,7 +47,7 @@ public class Command : MonoBehaviour {
         if (expended) { return; }
         hilite = true;
         transform.localScale = hilitev;
-        startms = Time.time;
+        starttime = Time.time;
     }
 
     private void _InputExit() {
@@ -62,7 +62,7 @@ public class Command : MonoBehaviour {
         if (hilite) {
             CommandInfo info = new CommandInfo();
             // Seconds between press and release.
-            info.timePressed = Time.time - startms;
+            info.timePressed = Time.time - starttime;
             if (eventbus != null) {
                 eventbus.fire("on" + name, info);
             }

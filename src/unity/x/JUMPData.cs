@@ -61,13 +61,13 @@ namespace norletia.unity.x
 					foreach(string keyvalue in pieces)
 					{
 						if(debug) Debug.Log(keyvalue);
-						string[] bar = keyvalue.Split('=');
+						string[] pair = keyvalue.Split('=');
 						// Only pieces with exactly one '=' are kept. "a=1,b=2" gives {a:1, b:2},
 						// but "c=x=y" or a value holding ',' splits wrongly and is skipped.
-						if (bar != null && bar.Length == 2)
+						if (pair != null && pair.Length == 2)
 						{
-							string key = bar[0];
-							string val = bar[1];
+							string key = pair[0];
+							string val = pair[1];
 							// Dictionary.Add throws on a key seen earlier in the file, so the
 							// catch below ends the read and keeps only the pairs before the
 							// duplicate.

@@ -27,8 +27,8 @@ namespace norletia.unity.boppers.units
 			try {
 				// The payload must be Points; a failed cast is caught and logged, leaving the
 				// digits unchanged.
-				var l = (Points)o;
-				int s = l.value;
+				var points = (Points)o;
+				int s = points.value;
 				
 				// Splits the score into five decimal digits, e.g. 12345 gives 1,2,3,4,5; higher
 				// digits are dropped, so 123456 shows 23456.
