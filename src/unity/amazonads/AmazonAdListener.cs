@@ -12,7 +12,7 @@ namespace norletia.unity.amazonads
         /// interface method exactly.
         /// </summary>
         internal AmazonAdListener(IAmazonAdListener _listener) :
-            base("com.norletia.unity.amazonads.AmazonAdListener")
+            base(ClassNames.AmazonAdListener)
         {
             listener = _listener;
         }
